@@ -272,7 +272,7 @@ public class MIO : MonoBehaviour
     public static void DispScreenShot(Vector3 posA, Vector3 posB, float sx, float sy, bool flgAnm)
     {
         DestroyScreenShot();
-        if (MUI.planeMode == MUI.PLANE_MODE.XY_PLANE)
+        if (MUI.planeMode == MUI.PLANE.XY)
         {
             scrSignboard = (Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY")) as GameObject).GetComponent<Signboard>();
         }
@@ -295,7 +295,7 @@ public class MIO : MonoBehaviour
         }
         scrSignboard.AddFadeIn(0f, 0.5f);
         scrSignboard.AddMove(0f, 1f, posB);
-        if (MUI.planeMode == MUI.PLANE_MODE.XY_PLANE)
+        if (MUI.planeMode == MUI.PLANE.XY)
         {
             scrSignboard.AddRotate(0f, 0f, new Vector3(0f, 0f, 360 + UnityEngine.Random.Range(-180, 180)));
             scrSignboard.AddRotate(0.1f, 0.9f, new Vector3(0f, 0f, 360 + UnityEngine.Random.Range(-10, 10)));

@@ -860,6 +860,11 @@ public class MyCanvas : MonoBehaviour
         }
     }
 
+    public GameObject GetChildFromAll(string nam)
+    {
+        return MyObject.GetChildFromAll(this, nam);
+    }
+
     public void SetupPosition(Vector2 pos)
     {
         RectTransform   PanelRect = objPanel.GetComponent<RectTransform>();
