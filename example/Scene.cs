@@ -14,7 +14,7 @@ public static class Scene
 {
 	// The pool's size: the ground's scale in x and z.
 	public static readonly Vector3 POOL = new Vector3(18f, 1f, 30f);
-	const int WARM_UP_FRAMES = 6;
+	const int WARM_UP_FRAMES = 60;
 
 	// A fresh start of the app: statics as a new process has them, the engine reset, the scene built,
 	// then the first frames run until the title is up.
@@ -63,9 +63,12 @@ public static class Scene
 		return go;
 	}
 
-	static Text Label(string name, Transform parent, string text)
+	static Text Label(string name, Transform parent, string text, params Type[] more)
 	{
-		Text t = Ui(name, parent, typeof(Text)).GetComponent<Text>();
+		Type[] types = new Type[more.Length + 1];
+		types[0] = typeof(Text);
+		more.CopyTo(types, 1);
+		Text t = Ui(name, parent, types).GetComponent<Text>();
 		t.text = text;
 		return t;
 	}
@@ -126,12 +129,12 @@ public static class Scene
 		Btn("Button_Pause", p, c, "Pause", "Pause", typeof(MyButton));
 		Btn("Button_Help", p, c, "Help", "Help", typeof(MyButton));
 		Transform single = Ui("Panel_Single", p).transform;
-		Label("Text_Score", single, "0");
+		Label("Text_Score", single, "0", typeof(MyGuiEffect));
 		Label("Text_End", single, "End");
 		Transform versus = Ui("Panel_Versus", p).transform;
 		for (int i = 1; i <= 2; i++)
 		{
-			Label("Text_Score_P" + i, versus, "0");
+			Label("Text_Score_P" + i, versus, "0", typeof(MyGuiEffect));
 			Label("Text_End_P" + i, versus, "End");
 			Label("Text_Message_P" + i, versus, string.Empty);
 			Ui("Image_Sign_P" + i, versus, typeof(RawImage), typeof(MyGuiEffect));
