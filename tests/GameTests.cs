@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class GameTests
+{
+	[Fact]
+	public void SingleGamePlaysToTheResultAndBack()
+	{
+		Play.Start(3);
+		Play.ToGame("StartSingle");
+		Play.ToResult();
+		Assert.Contains("text Text_Message_P1: End - ", Play.Look());
+		Play.Do("click Title", "wait 2");
+		Assert.Equal(Game.SCENE.TITLE, Game.scene);
+		Play.NoException();
+	}
+
+	[Fact]
+	public void VersusGamePlaysToTheResultAndTheTitleShowsIt()
+	{
+		Play.Start(3);
+		Play.ToGame("StartVersus");
+		Play.ToResult();
+		string look = Play.Look();
+		Assert.Contains("YOU WIN!", look);
+		Assert.Contains("YOU LOSE!", look);
+		Play.Do("click Title", "wait 2");
+		Assert.Matches("text Text_ScoreVersus: Latest \\d+ - \\d+", Play.Look());
+		Play.NoException();
+	}
+}
