@@ -299,8 +299,8 @@ public class Localize : MonoBehaviour
 		StringReader reader = new StringReader(textAssets.text);
 		string line;
 		while((line = reader.ReadLine()) != null) {
-			// Unlike the loaders above, this loop does not skip empty lines, so a line shorter
-			// than two characters throws here.
+			// Empty lines are skipped, as in the loaders above.
+			if (line.Length <= 0) continue;
 			if (line.Substring(0, 2) == "//") continue;
 			String[] parts = line.Split('|');
 			String val = String.Empty;

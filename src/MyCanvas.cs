@@ -264,9 +264,7 @@ public class MyCanvas : MonoBehaviour
 
         // The panel scale is reset to defaultScale every frame, after the fade steps and before
         // the idle effects. This keeps the bubble and swell offsets from compounding, and it also
-        // overrides any panel scale set elsewhere. Update_Transform scales objPanel.transform,
-        // which is the same transform as cmpTraPnl, so a running Zoom is overwritten here on every
-        // frame.
+        // overrides any panel scale set elsewhere. A Zoom moves defaultScale itself, so it shows.
         cmpTraPnl.transform.localScale = defaultScale;
 
         // Effects are flags. With SWING_BUBBLE both blocks run. Bubble and swell each replace the
@@ -469,7 +467,7 @@ public class MyCanvas : MonoBehaviour
         }
 
         if((transMode & TRANS.ZOOM) == TRANS.ZOOM) {
-            objPanel.transform.localScale = Vector3.Lerp(sclFr, sclTo, scl);
+            objPanel.transform.localScale = defaultScale = Vector3.Lerp(sclFr, sclTo, scl);
         }
     }
 

@@ -43,10 +43,9 @@ FADE_ZOOM=2+16,FADE_SWELL=4+16,BUBBLE_SWELL=4+8,BUBBLE_BLINK=8+32,SWELL_BLINK=4+
 		// limitTime.
 		int floorCount = (int)Mathf.Floor(count);
 		float x=0,y=0;
-		// The move phase spans limitTime minus holdTime seconds, and count runs from zero with no
-		// hold offset, so with 5 and 1 the move finishes at count 4 and movePer reaches 1.25 at
-		// the end; Lerp and SmoothStep clamp it to finalPos.
-		float movePer = count / (limitTime - holdTime);
+		// The popup holds for holdTime, then moves over the rest of limitTime, so with 5 and 1 it
+		// moves from count 1 to count 5; Lerp and SmoothStep clamp movePer to startPos before that.
+		float movePer = (count - holdTime) / (limitTime - holdTime);
 		switch(moveModeX){
 			case MOVE.STRAIGHT:
 				x = Mathf.Lerp(startPos.x,finalPos.x,movePer);

@@ -63,15 +63,14 @@ public class StageConstructer : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Width is the longest line, so shorter lines leave their trailing cells at 0, which is slot 0
-	/// and not empty.
+	/// Width is the longest line; shorter lines leave their trailing cells empty (-1).
 	/// </summary>
 	public static void Build (TextAsset stageData) {
 		int sx = 0;
 		int sy = 0;
 		int count = 0;
-		// A trailing newline yields a last empty line, which still counts as a grid row.
-		string[] line = stageData.text.Split('\n');
+		// A trailing newline ends the last row; it does not start another.
+		string[] line = stageData.text.TrimEnd('\r', '\n').Split('\n');
 		for (int i = 0; i < line.Length; i++) {
 			line[i] = line[i].Replace("\r", String.Empty);
 		}
@@ -81,6 +80,9 @@ public class StageConstructer : MonoBehaviour {
 		count = line.Length;
 		stage = new int[sy, count];
 		for (int y = 0; y < line.Length; y++) {
+			for (int x = 0; x < sy; x++) {
+				stage[x, y] = -1;
+			}
 			for (int x = 0; x < line[y].Length; x++) {
 				// Example: the line "0 1" gives cells 0, -1 and 1.
 				stage[x, y] = chipTable.IndexOf(line[y].Substring(x, 1)) - 1;
@@ -145,7 +147,7 @@ public class StageConstructer : MonoBehaviour {
 				for (int y = 0; y < sy; y++) {
 					if (stage[x, y] < 0) continue;
 					obj = (GameObject)Instantiate (chipPrefab[stage[x, y]], new Vector3 (0.0f, 0.0f), Quaternion.identity);
-					obj.name = chipPrefab[stage[x, y]].name;
+					obj.name = chipName[stage[x, y]];
 					obj.transform.position = new Vector3 (origin.x + (-sx / 2 + x) * gridSizeX + gridSizeX / 2, origin.y, origin.z + (-sy / 2 + y) * gridSizeY + gridSizeY / 2);
 				}
 			}
@@ -183,8 +185,12 @@ public class StageConstructer : MonoBehaviour {
 
 		UInt32 offset = 0;
 		MapStatus status = new MapStatus();
+		ArrayList rows = new ArrayList();
 		string[] line = stageData.text.Split('\n');
 		for (int i = 0; i < line.Length; i++) {
+			if (line[i].StartsWith(".Map") || line[i].StartsWith(".End")) {
+				offset = PackRows(lstMap, rows, status.sizeX, offset);
+			}
 			if (line[i].StartsWith(".Map")) {
 				// A map with zero width or height is dropped here, yet ".End" always adds the last
 				// map.
@@ -203,19 +209,29 @@ public class StageConstructer : MonoBehaviour {
 			if (line[i] == String.Empty) {
 				continue;
 			}
-			for (int x = 0; x < line[i].Length; x++) {
-				// Unknown characters and spaces give -1, which is stored as byte 255.
-				lstMap.Add ((byte)(chipTable.IndexOf(line[i].Substring(x, 1)) - 1));
-				offset++;
-			}
-			// Rows are stored at their own length, while reads step by the widest row, so maps
-			// need rows of equal width to read back correctly.
+			rows.Add (line[i]);
 			status.sizeX = (UInt16)Math.Max (status.sizeX, (UInt16)line[i].Length);
 			status.sizeY++;
 		}
 
 		mapStatus = (MapStatus[])lst.ToArray(typeof(MapStatus));
 		mapData = (byte[])lstMap.ToArray(typeof(byte));
+	}
+
+	/// <summary>
+	/// Stores a map's rows, each padded with empty cells to the widest row, since reads step by that
+	/// width; returns the offset after them.
+	/// </summary>
+	static UInt32 PackRows (ArrayList lstMap, ArrayList rows, int sizeX, UInt32 offset) {
+		foreach (string row in rows) {
+			for (int x = 0; x < sizeX; x++) {
+				// Unknown characters and spaces give -1, which is stored as byte 255.
+				lstMap.Add ((byte)(x < row.Length ? chipTable.IndexOf(row.Substring(x, 1)) - 1 : -1));
+				offset++;
+			}
+		}
+		rows.Clear();
+		return offset;
 	}
 
 	public static int[,] GetStage (int stageNumber) {
