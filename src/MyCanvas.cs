@@ -445,10 +445,9 @@ public class MyCanvas : MonoBehaviour
         count += Time.deltaTime;
 
         float   scl;
-        // Flags are cleared on the last frame, but scl is set to 1 so each channel still lands
-        // exactly on its target.
+        // Flags are cleared on the last frame, after scl 1 has landed each channel exactly on its
+        // target.
         if(termTtans <= count) {
-            transMode = TRANS.NOP;
             scl = 1f;
         } else {
             scl = count / termTtans;
@@ -469,6 +468,8 @@ public class MyCanvas : MonoBehaviour
         if((transMode & TRANS.ZOOM) == TRANS.ZOOM) {
             objPanel.transform.localScale = defaultScale = Vector3.Lerp(sclFr, sclTo, scl);
         }
+
+        if(1f <= scl) transMode = TRANS.NOP;
     }
 
     //--------------------------------------------------
