@@ -44,10 +44,14 @@ namespace UnityEngine.SocialPlatforms
 		public string id { get { return signedIn ? "0" : string.Empty; } }
 		public bool underage { get { return false; } }
 
+		// The answer comes on the next frame, as a real sign-in answers later.
 		public void Authenticate(Action<bool> callback)
 		{
-			signedIn = !refuseSignIn;
-			callback(signedIn);
+			Loop.Later(() =>
+			{
+				signedIn = !refuseSignIn;
+				callback(signedIn);
+			});
 		}
 		public void SignOut() { signedIn = false; }
 		public void ReportScore(long score, string board, Action<bool> callback)

@@ -71,7 +71,7 @@ public static class Play
 			Throw(Marked(), 0, -120);
 			Do("wait 1");
 		}
-		Do("wait 2");
+		Do("wait 1");
 	}
 
 	public static string Look() { return Host.Look(); }
