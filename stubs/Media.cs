@@ -111,7 +111,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; ownsMaterial = true; }
 		}
-		internal override void OnCloned(Component original) { ownsMaterial = false; }
 	}
 
 	public class LineRenderer : Renderer
@@ -193,7 +192,6 @@ namespace UnityEngine
 			if (0 < count) aliveUntil = Math.Max(aliveUntil, Time.time + startLifetime);
 		}
 		public bool IsAlive() { return Time.time < aliveUntil; }
-		internal override void OnCloned(Component original) { aliveUntil = -1f; emitted = 0; }
 	}
 
 	public class WWW

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform, RectTransform): a scene of game objects with components and a transform
 // hierarchy. A destroyed object compares equal to null, as in Unity; Destroy takes effect at the end
-// of the frame; Instantiate clones a game object with its children and components and points the
-// clone's references inside the copied tree at the copies, as Unity does.
+// of the frame; Instantiate clones a game object with its children and components, copying the public
+// (serialized) fields and pointing the copy's references inside the copied tree at the copies, as Unity
+// does; the other fields start as a new component's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,8 +52,7 @@ namespace UnityEngine
 			return Instantiate(original);
 		}
 
-		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
-		internal virtual Object CloneAsset() { Object o = ShallowCopy(); o.destroyed = false; return o; }
+		internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 		internal virtual void OnDestroyed() { }
 	}
 
@@ -67,8 +67,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : class { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return m_gameObject.GetComponentInChildren<T>(); }
-		// Called on a component copied by Instantiate, after the copied tree's references are remapped.
-		internal virtual void OnCloned(Component original) { }
 	}
 
 	public class Behaviour : Component
@@ -182,10 +180,6 @@ namespace UnityEngine
 			GameObject root = CopyTree(original, null, map, copies);
 			root.name = original.name + "(Clone)";
 			foreach (Component c in copies) Remap(c, map);
-			foreach (KeyValuePair<Object, Object> kv in map)
-			{
-				if (kv.Key is Component && !(kv.Key is Transform)) ((Component)kv.Value).OnCloned((Component)kv.Key);
-			}
 			if (place != null) place(root.transform);
 			Loop.AwakeTree(root);
 			return root;
@@ -203,14 +197,16 @@ namespace UnityEngine
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				Component copy = (Component)c.ShallowCopy();
-				copy.m_gameObject = go;
-				copy.awoken = false;
-				if (copy is MonoBehaviour)
+				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 				{
-					((MonoBehaviour)copy).started = false;
-					Loop.behaviours.Add((MonoBehaviour)copy);
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+					{
+						if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(copy, f.GetValue(c));
+					}
 				}
+				copy.m_gameObject = go;
+				if (copy is MonoBehaviour) Loop.behaviours.Add((MonoBehaviour)copy);
 				go.components.Add(copy);
 				map[c] = copy;
 				copies.Add(copy);
@@ -220,7 +216,7 @@ namespace UnityEngine
 		}
 
 		// Points each reference field of a copied component that names an object of the copied tree at
-		// that object's copy, and gives the copy its own arrays, as Unity does with serialized fields.
+		// that object's copy, and gives the copy its own arrays and events.
 		static void Remap(Component c, Dictionary<Object, Object> map)
 		{
 			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
