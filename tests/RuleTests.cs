@@ -164,12 +164,12 @@ public class RuleTests
 		board.AddFadeIn(0, 1);
 		board.AddLabel(1, "Loop");
 		board.AddZoom(1, 1, 2);
-		board.AddSound(1.5f, Game.SE.NOTICE);
+		board.AddSound(1.5f, Game.SE.PICK_STONE);
 		board.AddLoop(2, "Loop", 1);
 		board.AddPeriod(2.5f);
 		board.AddEnd(3.5f);
 		Renderer r = board.GetComponent<Renderer>();
-		AudioSource notice = Sound.se[(int)Game.SE.NOTICE];
+		AudioSource notice = Sound.se[(int)Game.SE.PICK_STONE];
 		Play.Do("wait 0.5");
 		Assert.Equal(0.5f, r.material.color.a, 1);
 		Assert.Equal(9f, board.transform.localScale.x, 2);
