@@ -22,8 +22,12 @@ public class GameTests
 	{
 		Play.Start(3);
 		Play.ToGame("StartVersus");
-		Play.ToResult();
 		string look = Play.Look();
+		Assert.Contains("text Text_Message_P1: Player 1's turn", look);
+		Assert.Contains("signboard: TurnP1", look);
+		Assert.Contains("text Text_End_P2: End 1/5", look);
+		Play.ToResult();
+		look = Play.Look();
 		Assert.Contains("YOU WIN!", look);
 		Assert.Contains("YOU LOSE!", look);
 		Play.Do("click Title", "wait 2");

@@ -154,6 +154,24 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void StonesThatMeetBounceApartWithSoundAndSparks()
+	{
+		EmptyPool("StartSingle");
+		Place(Stone.SIDE.P1, -1f, 0f);
+		Place(Stone.SIDE.P2, 1f, 0f);
+		Loop.Frame();
+		GameObject[] stones = GameObject.FindGameObjectsWithTag("Stone");
+		Game.StoneReopen();
+		stones[0].GetComponent<Rigidbody>().velocity = new Vector3(10f, 0f, 0f);
+		Play.Do("wait 0.2");
+		Assert.True(stones[1].GetComponent<Rigidbody>().velocity.x > 5f);
+		Assert.True(stones[0].GetComponent<Rigidbody>().velocity.x < 2f);
+		Assert.True(Sound.se[(int)Game.SE.BALL_COLLIDE].isPlaying);
+		GameObject sparks = GameObject.Find("Collide(Clone)");
+		Assert.True(sparks.transform.GetChild(0).GetComponent<ParticleSystem>().emitted > 0);
+	}
+
+	[Fact]
 	public void SignboardTimelineRunsLabelsLoopsPeriodAndEnd()
 	{
 		Play.Start();
