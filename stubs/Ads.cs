@@ -26,7 +26,7 @@ namespace UnityEngine.Advertisements
 
 namespace GoogleMobileAds.Api
 {
-	public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+	public enum AdPosition { Bottom = 1 }
 
 	public class AdSize
 	{

@@ -10,12 +10,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-	public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum SpriteAlignment { Center, TopLeft, TopCenter, TopRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum KeyCode { Escape = 27, Home = 278, Menu = 319 }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum SpriteAlignment { TopRight = 3 }
+	public enum FontStyle { Normal }
 
 	public static class Time
 	{
@@ -23,9 +23,8 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return FRAME * timeScale; } }
 		public static float time { get; private set; }
-		public static int frameCount { get; private set; }
-		internal static void Reset() { timeScale = 1f; time = 0f; frameCount = 0; }
-		internal static void Advance() { time += deltaTime; frameCount++; }
+		internal static void Reset() { timeScale = 1f; time = 0f; }
+		internal static void Advance() { time += deltaTime; }
 	}
 
 	public static class Screen

@@ -32,14 +32,12 @@ namespace UnityEngine
 			t.pixels = (Color[])pixels.Clone();
 			return t;
 		}
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 		public void Apply() { }
 		// The screen is blank: there is no renderer, so every pixel read is opaque black.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for (int y = 0; y < (int)source.height && destY + y < height; y++)
-				for (int x = 0; x < (int)source.width && destX + x < width; x++) SetPixel(destX + x, destY + y, Color.black);
+				for (int x = 0; x < (int)source.width && destX + x < width; x++) pixels[(destY + y) * width + destX + x] = Color.black;
 		}
 		public bool LoadImage(byte[] data)
 		{
@@ -200,7 +198,6 @@ namespace UnityEngine
 		public byte[] bytes = new byte[0];
 		public string error;
 		public float progress;
-		public bool isDone { get { return progress >= 1f; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)

@@ -54,13 +54,11 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 	}
 
 	public class Collision
@@ -153,18 +151,18 @@ namespace UnityEngine
 					b.transform.position += n * (overlap * ib / (ia + ib));
 					if (touching.Contains((a, b))) continue;
 					Vector3 point = a.transform.position + n * a.worldRadius;
-					messages.Add(() => Enter(a.gameObject, b.gameObject, va - vb, point, -n));
-					messages.Add(() => Enter(b.gameObject, a.gameObject, vb - va, point, n));
+					messages.Add(() => Enter(a.gameObject, b.gameObject, va - vb, point));
+					messages.Add(() => Enter(b.gameObject, a.gameObject, vb - va, point));
 				}
 			}
 			touching = now;
 			foreach (Action m in messages) m();
 		}
 
-		static void Enter(GameObject self, GameObject other, Vector3 relative, Vector3 point, Vector3 normal)
+		static void Enter(GameObject self, GameObject other, Vector3 relative, Vector3 point)
 		{
 			if (self.destroyed || other.destroyed) return;
-			Collision c = new Collision { gameObject = other, relativeVelocity = relative, contacts = new[] { new ContactPoint { point = point, normal = normal } } };
+			Collision c = new Collision { gameObject = other, relativeVelocity = relative, contacts = new[] { new ContactPoint { point = point } } };
 			foreach (Component comp in self.components.ToArray())
 			{
 				if (comp is MonoBehaviour && ((MonoBehaviour)comp).isActiveAndEnabled) Loop.Send(comp, "OnCollisionEnter", c);

@@ -9,7 +9,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public enum TimeScope { Today, Week, AllTime }
+	public enum TimeScope { AllTime = 2 }
 
 	public interface ILocalUser
 	{

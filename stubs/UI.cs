@@ -21,7 +21,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> runtime = new List<UnityAction>();
 		public void AddListener(UnityAction call) { runtime.Add(call); }
-		public void RemoveAllListeners() { runtime.Clear(); }
 		// The host's side: a listener as the editor saves it, calling target.method(argument).
 		public void AddPersistentListener(Object target, string method, string argument)
 		{

@@ -136,7 +136,7 @@ public class HelperTests
 	[Fact]
 	public void MathArrayAndTextHelpers()
 	{
-		Assert.Equal(180f, Mathm.GetAngle(Vector2.zero, new Vector2(0, 1)), 3);
+		Assert.Equal(180f, Mathm.GetAngle(new Vector2(0, 0), new Vector2(0, 1)), 3);
 		Assert.True(Mathm.CheckCrossingOver(new Vector2(0, 0), new Vector2(2, 2), new Vector2(0, 2), new Vector2(2, 0)));
 		Assert.False(Mathm.CheckCrossingOver(new Vector2(0, 0), new Vector2(1, 1), new Vector2(0, 2), new Vector2(2, 2)));
 		Assert.Equal(new Vector2(1, 1), Mathm.GetCrossPoint(new Vector2(0, 0), new Vector2(2, 2), new Vector2(0, 2), new Vector2(2, 0)));
