@@ -202,7 +202,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(copy, f.GetValue(c));
+						if (!f.IsInitOnly) f.SetValue(copy, f.GetValue(c));
 					}
 				}
 				copy.m_gameObject = go;
