@@ -122,7 +122,7 @@ public static class Host
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Stone"))
 		{
 			Stone s = go.GetComponent<Stone>();
-			sb.AppendLine("stone " + s.side + " at " + Point(go.transform.position) + (s.canSelect && s.side == Game.nowFriend ? " marked" : string.Empty));
+			sb.AppendLine("stone " + s.side + " at " + Point(go.transform.position) + (go.transform.Find("CanSelect(Clone)") != null ? " marked" : string.Empty));
 		}
 		for (int i = 0; Music.music != null && i < Music.music.Length; i++)
 		{

@@ -44,12 +44,12 @@ public static class Play
 		Assert.True(done(), "timed out");
 	}
 
+	// A stone that shows the mark of this end.
 	public static GameObject Marked()
 	{
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Stone"))
 		{
-			Stone s = go.GetComponent<Stone>();
-			if (s.canSelect && s.side == Game.nowFriend) return go;
+			if (go.transform.Find("CanSelect(Clone)") != null) return go;
 		}
 		return null;
 	}
@@ -58,14 +58,21 @@ public static class Play
 	public static void Throw(GameObject stone, float dx, float dy)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(stone.transform.position);
-		Do("touch " + p.x + " " + p.y, "move " + (p.x + dx / 2) + " " + (p.y + dy / 2), "move " + (p.x + dx) + " " + (p.y + dy), "release");
+		Do(At("touch", p.x, p.y), At("move", p.x + dx / 2, p.y + dy / 2), At("move", p.x + dx, p.y + dy), "release");
+	}
+
+	// A pointer command at a screen point, in whole pixels.
+	public static string At(string command, float x, float y)
+	{
+		return command + " " + (int)Math.Round(x) + " " + (int)Math.Round(y);
 	}
 
 	// Throws a marked stone each end until the game reaches its result.
 	public static void ToResult()
 	{
-		while (Game.scene != Game.SCENE.RESULT)
+		for (int end = 0; Game.scene != Game.SCENE.RESULT; end++)
 		{
+			Assert.True(end < 100, "no result after 100 ends");
 			Until(() => Game.subScene == Game.SCENE.SELECT || Game.scene == Game.SCENE.RESULT, 120f);
 			if (Game.scene == Game.SCENE.RESULT) break;
 			Throw(Marked(), 0, -120);

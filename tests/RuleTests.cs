@@ -130,7 +130,7 @@ public class RuleTests
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Stone")) if (go != stone) UnityEngine.Object.Destroy(go);
 		Loop.Frame();
 		Vector3 p = Camera.main.WorldToScreenPoint(stone.transform.position);
-		Play.Do("touch " + p.x + " " + p.y, "move " + p.x + " " + (p.y - 400));
+		Play.Do(Play.At("touch", p.x, p.y), Play.At("move", p.x, p.y - 400));
 		Assert.Equal(10, GameObject.FindGameObjectsWithTag("Cursor").Length);
 		Assert.Equal(5f, Vector3.Distance(GameObject.FindGameObjectsWithTag("Cursor")[0].transform.position - new Vector3(0, 1, 0), stone.transform.position), 3);
 		Play.Do("release");
@@ -142,11 +142,11 @@ public class RuleTests
 
 		Play.Do("wait 0.3");
 		Vector3 s = Camera.main.WorldToScreenPoint(stone.transform.position);
-		Play.Do("touch " + (s.x + 40) + " " + (s.y + 20));
+		Play.Do(Play.At("touch", s.x + 40, s.y + 20));
 		for (int i = 0; i < 5; i++)
 		{
 			s = Camera.main.WorldToScreenPoint(stone.transform.position);
-			Play.Do("move " + (s.x + 40) + " " + (s.y + 20 + i % 2 * 5));
+			Play.Do(Play.At("move", s.x + 40, s.y + 20 + i % 2 * 5));
 		}
 		Assert.True(rig.velocity.x > 1f);
 		Play.Do("release");

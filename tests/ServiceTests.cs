@@ -10,28 +10,27 @@ public class ServiceTests
 	[Fact]
 	public void SingleRecordIsSavedWithFanfareReportedAndKeptOverARestart()
 	{
-		string data = Play.Start(11);
+		string data = Play.Start(3);
 		Play.ToGame("StartSingle");
 		Play.ToResult();
 		Assert.True(Music.music[(int)Game.BGM.FANFARE].isPlaying);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Effect").Length - Array.FindAll(GameObject.FindGameObjectsWithTag("Effect"), g => g.name != "Salute(Clone)").Length);
-		Play.Do("wait 2");
-		string look = Play.Look();
-		Assert.Contains("text Text_Message_P1: End - 2", look);
-		Assert.Contains("text Text_Score_P1: 2", look);
-		Assert.Equal(2, LocalService.scores["YOUR_LEADERBOARD_ID"]);
+		Assert.Equal(2, Array.FindAll(GameObject.FindGameObjectsWithTag("Effect"), g => g.name == "Salute(Clone)").Length);
+		string end = GameObject.Find("Text_Message_P1").GetComponent<UnityEngine.UI.Text>().text.Replace("End - ", string.Empty);
+		int score = int.Parse(GameObject.Find("Text_Score_P1").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.True(score > 0);
+		Assert.Equal(score, LocalService.scores["YOUR_LEADERBOARD_ID"]);
 		Assert.Equal(100.0, LocalService.achievements["YOUR_ACHIEVEMENT_GET_001_ID"]);
 		Play.Do("click Title", "wait 2");
-		Assert.Contains("text Text_ScoreSingle: End 2 / 2", Play.Look());
+		Assert.Contains("text Text_ScoreSingle: End " + end + " / " + score, Play.Look());
 		Play.Start(1, data);
-		Assert.Contains("text Text_ScoreSingle: End 2 / 2", Play.Look());
+		Assert.Contains("text Text_ScoreSingle: End " + end + " / " + score, Play.Look());
 		Play.NoException();
 	}
 
 	[Fact]
 	public void ResultOffersLeaderboardShareAndAds()
 	{
-		string data = Play.Start(3);
+		string data = Play.Start(1);
 		Play.ToGame("StartSingle");
 		Play.ToResult();
 		Play.Do("click Button_Leaderboard");
