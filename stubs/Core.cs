@@ -183,7 +183,7 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-		public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+		static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		internal static void Reset() { registered.Clear(); loaded.Clear(); }
 

@@ -46,14 +46,11 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			Vector3 p = position;
-			Quaternion r = rotation;
-			if (original is GameObject) return (T)(Object)GameObject.Clone((GameObject)(Object)original, t => { t.position = p; t.rotation = r; });
+			if (original is GameObject) return (T)(Object)GameObject.Clone((GameObject)(Object)original, t => { t.position = position; t.rotation = rotation; });
 			return Instantiate(original);
 		}
 
 		internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
-		internal virtual void OnDestroyed() { }
 	}
 
 	public class Component : Object
@@ -120,11 +117,16 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			Component c = Attach(type);
+			Loop.AwakeComponent(c);
+			return c;
+		}
+		Component Attach(Type type)
+		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			components.Add(c);
 			if (c is MonoBehaviour) Loop.behaviours.Add((MonoBehaviour)c);
-			Loop.AwakeComponent(c);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -192,7 +194,7 @@ namespace UnityEngine
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+				Component copy = go.Attach(c.GetType());
 				for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
@@ -200,9 +202,6 @@ namespace UnityEngine
 						if (!f.IsInitOnly) f.SetValue(copy, f.GetValue(c));
 					}
 				}
-				copy.m_gameObject = go;
-				if (copy is MonoBehaviour) Loop.behaviours.Add((MonoBehaviour)copy);
-				go.components.Add(copy);
 				map[c] = copy;
 				copies.Add(copy);
 			}
