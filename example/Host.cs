@@ -108,14 +108,14 @@ public static class Host
 			Text label = b.GetComponentInChildren<Text>();
 			sb.AppendLine("button " + b.name.Replace("(Clone)", string.Empty) + (label == null ? string.Empty : ": " + label.text));
 		}
-		foreach (Signboard s in Components<Signboard>())
+		foreach (Signboard s in Visible<Signboard>())
 		{
 			Renderer r = s.GetComponent<Renderer>();
 			if (!r.enabled || r.material.color.a <= 0f) continue;
 			Texture tex = r.material.mainTexture;
 			sb.AppendLine("signboard: " + (tex == null ? s.name : tex.name) + " at " + Point(s.transform.position));
 		}
-		foreach (House h in Components<House>())
+		foreach (House h in Visible<House>())
 		{
 			sb.AppendLine("house " + h.name + (h.prior == 0 ? " (live)" : string.Empty) + " at " + Point(h.transform.position));
 		}
@@ -129,12 +129,5 @@ public static class Host
 			if (Music.music[i].isPlaying) sb.AppendLine("music: " + Music.music[i].clip.name);
 		}
 		return sb.ToString();
-	}
-
-	static List<T> Components<T>() where T : Component
-	{
-		List<T> list = new List<T>();
-		foreach (GameObject go in Loop.Objects()) { T c = go.GetComponent<T>(); if (c != null) list.Add(c); }
-		return list;
 	}
 }
