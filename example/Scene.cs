@@ -3,6 +3,7 @@
 // MyCanvas.OnCLick with their key, as the editor wires them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -55,31 +56,21 @@ public static class Scene
 
 	static GameObject Ui(string name, Transform parent, params Type[] types)
 	{
-		Type[] all = new Type[types.Length + 1];
-		all[0] = typeof(RectTransform);
-		types.CopyTo(all, 1);
-		GameObject go = new GameObject(name, all);
+		GameObject go = new GameObject(name, types.Prepend(typeof(RectTransform)).ToArray());
 		if (parent != null) go.transform.SetParent(parent, false);
 		return go;
 	}
 
 	static Text Label(string name, Transform parent, string text, params Type[] more)
 	{
-		Type[] types = new Type[more.Length + 1];
-		types[0] = typeof(Text);
-		more.CopyTo(types, 1);
-		Text t = Ui(name, parent, types).GetComponent<Text>();
+		Text t = Ui(name, parent, more.Prepend(typeof(Text)).ToArray()).GetComponent<Text>();
 		t.text = text;
 		return t;
 	}
 
 	static GameObject Btn(string name, Transform parent, Component target, string key, string label, params Type[] more)
 	{
-		Type[] types = new Type[more.Length + 2];
-		types[0] = typeof(Image);
-		types[1] = typeof(Button);
-		more.CopyTo(types, 2);
-		GameObject go = Ui(name, parent, types);
+		GameObject go = Ui(name, parent, more.Prepend(typeof(Button)).Prepend(typeof(Image)).ToArray());
 		if (target != null) go.GetComponent<Button>().onClick.AddPersistentListener(target, "OnCLick", key);
 		if (label != null) Label("Text", go.transform, label);
 		return go;
