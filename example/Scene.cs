@@ -102,7 +102,17 @@ public static class Scene
 
 		new GameObject("Ads", typeof(MyAdMob));
 
-		new GameObject("Ground").transform.localScale = POOL;
+		GameObject ground = new GameObject("Ground");
+		ground.transform.localScale = POOL;
+		// The pool's walls, as thick as the pool, just outside its four edges: they move with the ground.
+		foreach (Vector3 side in new[] { new Vector3(1, 0, 0), new Vector3(-1, 0, 0), new Vector3(0, 0, 1), new Vector3(0, 0, -1) })
+		{
+			GameObject wall = new GameObject("PoolWall", typeof(BoxCollider));
+			wall.tag = "Wall";
+			wall.transform.SetParent(ground.transform, false);
+			wall.transform.localPosition = side;
+			wall.transform.localScale = new Vector3(1f + 2f * Mathf.Abs(side.z), 1f, 1f + 2f * Mathf.Abs(side.x));
+		}
 
 		GameObject obj = new GameObject("Game", typeof(Game));
 		Game game = obj.GetComponent<Game>();

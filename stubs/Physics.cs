@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (UnityEngine.Rigidbody, SphereCollider, Physics, Ray,
-// RaycastHit, Collision): bodies move each frame by their velocity and forces, slowed by drag as Unity
-// applies it; spheres that touch bounce apart and both get OnCollisionEnter; raycasts hit the spheres.
+// RaycastHit, Collision, BoxCollider): bodies move each frame by their velocity and forces, slowed by drag
+// as Unity applies it; a sphere that touches another sphere or a box bounces off it and both get
+// OnCollisionEnter; raycasts hit the spheres.
 using System;
 using System.Collections.Generic;
 
@@ -43,6 +44,9 @@ namespace UnityEngine
 		}
 	}
 
+	// An unrotated box, the unit cube scaled by its transform.
+	public class BoxCollider : Collider { }
+
 	public struct Ray
 	{
 		public Vector3 origin, direction;
@@ -70,16 +74,16 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		const float RESTITUTION = 0.9f;
 
-		static List<SphereCollider> Spheres()
+		static List<T> Colliders<T>() where T : Collider
 		{
-			List<SphereCollider> list = new List<SphereCollider>();
+			List<T> list = new List<T>();
 			foreach (GameObject go in Loop.scene)
 			{
 				if (!go.activeInHierarchy) continue;
-				SphereCollider c = go.GetComponent<SphereCollider>();
+				T c = go.GetComponent<T>();
 				if (c != null && c.enabled) list.Add(c);
 			}
 			return list;
@@ -96,7 +100,7 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			Vector3 d = direction.normalized;
 			bool found = false;
-			foreach (SphereCollider s in Spheres())
+			foreach (SphereCollider s in Colliders<SphereCollider>())
 			{
 				float r = s.worldRadius;
 				Vector3 oc = origin - s.transform.position;
@@ -117,27 +121,29 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
-			List<SphereCollider> spheres = Spheres();
+			List<SphereCollider> spheres = Colliders<SphereCollider>();
 			foreach (SphereCollider s in spheres)
 			{
 				Rigidbody rb = s.attachedRigidbody;
 				if (rb != null) rb.Step(dt);
 			}
-			HashSet<(SphereCollider, SphereCollider)> now = new HashSet<(SphereCollider, SphereCollider)>();
+			List<Collider> all = new List<Collider>(spheres);
+			all.AddRange(Colliders<BoxCollider>());
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<Action> messages = new List<Action>();
 			for (int i = 0; i < spheres.Count; i++)
 			{
-				for (int j = i + 1; j < spheres.Count; j++)
+				for (int j = i + 1; j < all.Count; j++)
 				{
-					SphereCollider a = spheres[i], b = spheres[j];
-					Vector3 delta = b.transform.position - a.transform.position;
-					float dist = delta.magnitude, reach = a.worldRadius + b.worldRadius;
-					if (reach <= dist) continue;
+					SphereCollider a = spheres[i];
+					Collider b = all[j];
+					Vector3 n;
+					float overlap;
+					if (!Touch(a, b, out n, out overlap)) continue;
 					now.Add((a, b));
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					float ia = ra != null ? 1f / ra.mass : 0f, ib = rb != null ? 1f / rb.mass : 0f;
 					if (ia + ib == 0f) continue;
-					Vector3 n = dist > 1e-5f ? delta / dist : new Vector3(1, 0, 0);
 					Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
 					float approach = Vector3.Dot(vb - va, n);
 					if (approach < 0f)
@@ -146,7 +152,6 @@ namespace UnityEngine
 						if (ra != null) ra.velocity -= n * (j2 * ia);
 						if (rb != null) rb.velocity += n * (j2 * ib);
 					}
-					float overlap = reach - dist;
 					a.transform.position -= n * (overlap * ia / (ia + ib));
 					b.transform.position += n * (overlap * ib / (ia + ib));
 					if (touching.Contains((a, b))) continue;
@@ -157,6 +162,33 @@ namespace UnityEngine
 			}
 			touching = now;
 			foreach (Action m in messages) m();
+		}
+
+		// Whether a sphere touches another collider; n points from the sphere to it.
+		static bool Touch(SphereCollider a, Collider b, out Vector3 n, out float overlap)
+		{
+			Vector3 delta;
+			if (b is SphereCollider)
+			{
+				delta = b.transform.position - a.transform.position;
+				overlap = a.worldRadius + ((SphereCollider)b).worldRadius - delta.magnitude;
+			}
+			else
+			{
+				// The nearest point of the box to the centre, or with the centre inside, its nearest side.
+				Vector3 p = a.transform.position - b.transform.position, half = b.transform.lossyScale * 0.5f;
+				Vector3 q = new Vector3(Mathf.Clamp(p.x, -half.x, half.x), Mathf.Clamp(p.y, -half.y, half.y), Mathf.Clamp(p.z, -half.z, half.z));
+				delta = q - p;
+				overlap = a.worldRadius - delta.magnitude;
+				if (delta.magnitude <= 1e-5f)
+				{
+					float dx = half.x - Math.Abs(p.x), dz = half.z - Math.Abs(p.z);
+					delta = dx < dz ? new Vector3(-Math.Sign(p.x), 0, 0) : new Vector3(0, 0, -Math.Sign(p.z));
+					overlap = a.worldRadius + Math.Min(dx, dz);
+				}
+			}
+			n = delta.magnitude > 1e-5f ? delta.normalized : new Vector3(1, 0, 0);
+			return 0f < overlap;
 		}
 
 		static void Enter(GameObject self, GameObject other, Vector3 relative, Vector3 point)

@@ -6,12 +6,14 @@ public class RuleTests
 {
 	static House Live { get { return Game.cmpHouse[Game.GetNowHouse()]; } }
 
-	// A game of the mode at its first SELECT with every stone taken off the pool.
+	// A game of the mode at its first SELECT with every stone taken off the pool and the live house
+	// moved to the middle, clear of the walls.
 	static void EmptyPool(string mode)
 	{
 		Play.Start();
 		Play.ToGame(mode);
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Stone")) UnityEngine.Object.Destroy(go);
+		Live.transform.position = new Vector3(0f, Live.transform.position.y, Live.transform.position.z);
 		Loop.Frame();
 	}
 
@@ -109,11 +111,15 @@ public class RuleTests
 		Place(Stone.SIDE.P2, 3f, 0f);
 		for (int i = 0; i < 4; i++) Place(Stone.SIDE.P1, -8f - i, 4f);
 		Loop.Frame();
-		Live.StartEnd();
-		Loop.Frame();
+		Game.subScene = Game.SCENE.READY;
+		Game.sceneCount = 1f;
+		Play.Do("wait 0.1");
 		GameObject nearest = Live.GetNumberStone(0);
 		Assert.Equal(Stone.SIDE.P2, nearest.GetComponent<Stone>().side);
-		Assert.Equal(Stone.SIDE.P1, Live.GetNumberStone(1).GetComponent<Stone>().side);
+		Assert.Equal(0f, Vector3.Distance(Live.transform.position + new Vector3(0.5f, 0.5f, 0f), nearest.transform.position), 3);
+		GameObject second = Live.GetNumberStone(1);
+		Assert.Equal(Stone.SIDE.P1, second.GetComponent<Stone>().side);
+		Assert.Equal(0f, Vector3.Distance(Live.transform.position + new Vector3(3f, 0.5f, 0f), second.transform.position), 3);
 		GameObject[] far = Live.GetStoneFromFar(11, true);
 		Assert.True(far[0].GetComponent<Stone>().canSelect);
 		Assert.False(far[1].GetComponent<Stone>().canSelect);
@@ -154,7 +160,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void StonesThatMeetBounceApartWithSoundAndSparks()
+	public void StonesBounceOffEachOtherWithSparksAndOffThePoolWalls()
 	{
 		EmptyPool("StartSingle");
 		Place(Stone.SIDE.P1, -1f, 0f);
@@ -169,6 +175,16 @@ public class RuleTests
 		Assert.True(Sound.se[(int)Game.SE.BALL_COLLIDE].isPlaying);
 		GameObject sparks = GameObject.Find("Collide(Clone)");
 		Assert.True(sparks.transform.GetChild(0).GetComponent<ParticleSystem>().emitted > 0);
+
+		Play.Do("wait 1");
+		Rigidbody rig = stones[1].GetComponent<Rigidbody>();
+		rig.velocity = new Vector3(30f, 0f, 0f);
+		Play.Until(() => rig.velocity.x < 0f, 1f);
+		Assert.True(Sound.se[(int)Game.SE.BALL_COLLIDE].isPlaying);
+		Play.Do("wait 10");
+		Vector3 p = stones[1].transform.position;
+		Assert.InRange(p.x, Game.poolArea.xMin, Game.poolArea.xMax);
+		Assert.InRange(p.z, Game.poolArea.yMin, Game.poolArea.yMax);
 	}
 
 	[Fact]
