@@ -115,6 +115,12 @@ public class MyTouch : MonoBehaviour {
 			//		タッチがない場合
 			//
 
+			for( int i=1; i<max; i++ ) {
+				status[i].fingerId = -1;
+				status[i].selectedGameObject = null;
+				status[i].selectedGameObjectDown = null;
+				status[i].selectedHit = Vector3.zero;
+			}
 			if( UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() ) {
 				status[0].fingerId = -1;
 				status[0].selectedGameObject = null;

@@ -153,8 +153,8 @@ public class StageConstructer : MonoBehaviour {
 			}
 			stageEdge.xMin = origin.x + -sx / 2 * gridSizeX + gridSizeX / 2;
 			stageEdge.xMax = origin.x + (-sx / 2 + sx - 1) * gridSizeX + gridSizeX / 2;
-			stageEdge.yMin = origin.z + 0 * gridSizeY + gridSizeY / 2;
-			stageEdge.yMax = origin.z + (sy - 1) * gridSizeY + gridSizeY / 2;
+			stageEdge.yMin = origin.z + -sy / 2 * gridSizeY + gridSizeY / 2;
+			stageEdge.yMax = origin.z + (-sy / 2 + sy - 1) * gridSizeY + gridSizeY / 2;
 		}
 		// stageNext widens stageEdge by half a cell on every side, out to the outer faces of the
 		// border tiles.
@@ -186,7 +186,7 @@ public class StageConstructer : MonoBehaviour {
 		UInt32 offset = 0;
 		MapStatus status = new MapStatus();
 		ArrayList rows = new ArrayList();
-		string[] line = stageData.text.Split('\n');
+		string[] line = stageData.text.Replace("\r", String.Empty).Split('\n');
 		for (int i = 0; i < line.Length; i++) {
 			if (line[i].StartsWith(".Map") || line[i].StartsWith(".End")) {
 				offset = PackRows(lstMap, rows, status.sizeX, offset);

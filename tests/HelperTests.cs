@@ -43,7 +43,7 @@ public class HelperTests
 	public void StageReadsAMultiMapFileAndBuildsInTheXZPlaneWithSetChipNames()
 	{
 		Stage(1, null);
-		StageConstructer.ReadData(new TextAsset(".Map\n01\n1\n.Map\n\n.Map\n1 1\n.End\n"));
+		StageConstructer.ReadData(new TextAsset(".Map\r\n01\r\n1\r\n.Map\r\n\r\n.Map\r\n1 1\r\n.End\r\n"));
 		Assert.Equal(2, StageConstructer.mapStatus.Length);
 		Assert.Equal(new[,] { { 0, 1 }, { 1, -1 } }, StageConstructer.GetStage(0));
 		Assert.Equal(new[,] { { 1 }, { -1 }, { 1 } }, StageConstructer.GetStage(1));
@@ -52,8 +52,9 @@ public class HelperTests
 		Assert.Equal(2, Count("Block"));
 		GameObject block = GameObject.Find("Block");
 		Assert.Equal(0f, block.transform.position.y);
-		StageConstructer.Build(new int[,] { { 0 } });
-		Assert.Equal(1, Count("Floor"));
+		StageConstructer.Build(new int[,] { { 0, 0 } });
+		Assert.Equal(2, Count("Floor"));
+		Assert.Equal(new Rect(0.5f, -0.5f, 0f, 1f), StageConstructer.stageEdge);
 	}
 
 	[Fact]
@@ -230,5 +231,7 @@ public class HelperTests
 		Assert.Equal(-1, MyTouch.status[0].fingerId);
 		Assert.Equal(9, MyTouch.status[1].fingerId);
 		Input.touches = new Touch[0];
+		Play.Do("wait 0.02");
+		Assert.Equal(-1, MyTouch.status[1].fingerId);
 	}
 }
