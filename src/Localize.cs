@@ -155,8 +155,7 @@ public class Localize : MonoBehaviour
 			string line;
 			while((line = reader.ReadLine()) != null) {
 				if (line.Length <= 0) continue;
-				// A line of one character throws here because Substring needs two characters.
-				if (line.Substring(0, 2) == "//") continue;
+				if (line.StartsWith("//")) continue;
 				String[] parts = line.Split('\t');
 				String key = parts[0];
 				String val = parts[idx];
@@ -207,6 +206,7 @@ public class Localize : MonoBehaviour
 		case "(CN)" :	idx = 5;	break;
 		case "(TW)" :	idx = 6;	break;
 		case "(KR)" :	idx = 7;	break;
+		case "(DE)" :	idx = 9;	break;
 		default    :	idx = 2;	break;
 		}
 		for(int i = 0 ; i < textAssets.Length ; i++) {
@@ -217,7 +217,7 @@ public class Localize : MonoBehaviour
 			string line;
 			while((line = reader.ReadLine()) != null) {
 				if (line.Length <= 0) continue;
-				if (line.Substring(0, 2) == "//") continue;
+				if (line.StartsWith("//")) continue;
 				String[] parts = line.Split('\t');
 				String key = parts[0];
 				String val = parts[idx];
@@ -292,6 +292,7 @@ public class Localize : MonoBehaviour
 		case "(CN)" :	idx = 5;	break;
 		case "(TW)" :	idx = 6;	break;
 		case "(KR)" :	idx = 7;	break;
+		case "(DE)" :	idx = 9;	break;
 		default    :	idx = 2;	break;
 		}
 		// A missing file returns null, while a file with no usable lines returns an empty array.
@@ -301,7 +302,7 @@ public class Localize : MonoBehaviour
 		while((line = reader.ReadLine()) != null) {
 			// Empty lines are skipped, as in the loaders above.
 			if (line.Length <= 0) continue;
-			if (line.Substring(0, 2) == "//") continue;
+			if (line.StartsWith("//")) continue;
 			String[] parts = line.Split('|');
 			String val = String.Empty;
 			if ((idx - 1) < parts.Length) {

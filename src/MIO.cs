@@ -478,14 +478,14 @@ public class MIO : MonoBehaviour
     public static WWW Download(string url)
     {
         WWW www = new WWW(url);
-        while (www.progress < 1f) { }
+        while (!www.isDone) { }
         return www;
     }
 
     public static WWW DownloadSave(string url, string fileName)
     {
         WWW www = Download(url);
-        FileSaveBinary(fileName, www.bytes);
+        if (string.IsNullOrEmpty(www.error)) FileSaveBinary(fileName, www.bytes);
         return www;
     }
 
@@ -521,7 +521,10 @@ public class MIO : MonoBehaviour
     {
         FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
         StreamReader sr = new StreamReader(fs);
-        return sr.ReadToEnd();
+        string txt = sr.ReadToEnd();
+        sr.Close();
+        fs.Close();
+        return txt;
     }
 
     public static void FileSaveText(string fileName, string txt)

@@ -63,9 +63,9 @@ public class Mathm : MonoBehaviour {
 		
 		//シャッフル
 		for(int i = 0; i < cardList.Length; i++) {
-			// Random pair swaps, one per element, so some orders come up more often than others.
-			int firstIndex = Random.Range(0, cardList.Length);
-			int secondIndex = Random.Range(0, cardList.Length);
+			// Each place takes a random card from those not yet placed, so every order is as likely.
+			int firstIndex = i;
+			int secondIndex = Random.Range(i, cardList.Length);
 			int temp = cardList[firstIndex];
 			cardList[firstIndex] = cardList[secondIndex];
 			cardList[secondIndex] = temp;
@@ -91,14 +91,12 @@ public class Mathm : MonoBehaviour {
 			int min_i = -1;
 			int min_v = int.MaxValue;
 			for(int j=0; j<list.Length; j++) {
-				if( list[j]<min_v && !flg[j] ) {
+				if( (min_i==-1 || list[j]<min_v) && !flg[j] ) {
 					min_v = list[j];
 					min_i = j;
 				}
 			}
 			st[i] = min_i;
-			// min_i stays -1 if no unused entry is below int.MaxValue, so a list holding
-			// int.MaxValue throws here.
 			flg[min_i] = true;
 		}
 		
@@ -112,7 +110,7 @@ public class Mathm : MonoBehaviour {
 			int min_i = -1;
 			int min_v = int.MinValue;
 			for(int j=0; j<list.Length; j++) {
-				if( min_v<list[j] && !flg[j] ) {
+				if( (min_i==-1 || min_v<list[j]) && !flg[j] ) {
 					min_v = list[j];
 					min_i = j;
 				}
@@ -131,7 +129,7 @@ public class Mathm : MonoBehaviour {
 			int min_i = -1;
 			float min_v = float.MaxValue;
 			for(int j=0; j<list.Length; j++) {
-				if( list[j]<min_v && !flg[j] ) {
+				if( (min_i==-1 || list[j]<min_v) && !flg[j] ) {
 					min_v = list[j];
 					min_i = j;
 				}
@@ -150,7 +148,7 @@ public class Mathm : MonoBehaviour {
 			int min_i = -1;
 			float min_v = float.MinValue;
 			for(int j=0; j<list.Length; j++) {
-				if( min_v<list[j] && !flg[j] ) {
+				if( (min_i==-1 || min_v<list[j]) && !flg[j] ) {
 					min_v = list[j];
 					min_i = j;
 				}
@@ -218,16 +216,15 @@ public class Mathm : MonoBehaviour {
 	
 	// trmStepごとにaddPtsを加算し、trmRestごとにrateRestを掛け、min-maxに収める（整数）
 	public static int[] MakeLevelTable(int size, int min, int max, int addPts, int trmStep, int trmRest, float rateRest) {
-		// pts starts at 1 and the floor is stored before updating. E.g. addPts 2, trmStep 3, no
-		// rest change: 1,1,1,3,3,3,5...
+		// pts starts at 1 within min-max and the floor is stored before updating. E.g. addPts 2,
+		// trmStep 3, no rest change: 1,1,1,3,3,3,5...
 		int[] list = new int[size];
-		float pts = 1.0f;
+		float pts = Mathf.Clamp(1.0f,min,max);
 		for(int i=0; i<size; i++) {
 			list[i] = (int)Mathf.Floor( pts );
 			if( (i+1)%trmStep==0 ) pts+=addPts;
 			// trmStep and trmRest must be non-zero or the modulo throws.
 			if( (i+1)%trmRest==0 ) pts*=rateRest;
-			// Clamping after storing means list[0] is always 1 even when 1 lies outside min-max.
 			pts=Mathf.Clamp(pts,min,max);
 		}
 		return list;
@@ -236,7 +233,7 @@ public class Mathm : MonoBehaviour {
 	// trmStepごとにaddPtsを加算し、trmRestごとにrateRestを掛け、min-maxに収める（実数）
 	public static float[] MakeLevelTable(int size, float min, float max, float addPts, int trmStep, int trmRest, float rateRest) {
 		float[] list = new float[size];
-		float pts = 1.0f;
+		float pts = Mathf.Clamp(1.0f,min,max);
 		for(int i=0; i<size; i++) {
 			list[i] = pts;
 			if( (i+1)%trmStep==0 ) pts+=addPts;

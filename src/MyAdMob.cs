@@ -43,7 +43,7 @@ public class MyAdMob : MonoBehaviour {
 		bannerView = new BannerView(adBnId, AdSize.SmartBanner, bannerPosision);
 		bannerView.OnAdLoaded        += this.HandleAdLoaded       ;
 		bannerView.OnAdFailedToLoad  += this.HandleAdFailedToLoad ;
-		bannerView.OnAdLoaded        += this.HandleAdOpened       ;
+		bannerView.OnAdOpening       += this.HandleAdOpened       ;
 		bannerView.OnAdClosed        += this.HandleAdClosed       ;
 		bannerView.OnAdLeavingApplication += this.HandleAdLeftApplication;
 		statusB = STATUS.LOADING;
@@ -53,6 +53,7 @@ public class MyAdMob : MonoBehaviour {
 	void RequestInterstitial() {
 		// CLOSED also allows a reload, so a fresh interstitial can follow each one shown.
 		if(statusI != STATUS.READY && statusI != STATUS.FAILED && statusI != STATUS.CLOSED) return;
+		if(interstitial != null) interstitial.Destroy();
 		interstitial = new InterstitialAd(adIsId);
 		interstitial.OnAdLoaded += this.HandleInterstitialLoaded;
 		interstitial.OnAdFailedToLoad += this.HandleInterstitialFailedToLoad;
@@ -80,6 +81,7 @@ public class MyAdMob : MonoBehaviour {
 		bannerView.Hide();
 	}
 	public void DestroyBanner() {
+		if(bannerView == null) return;
 		bannerView.Destroy();
 		// Going back to READY lets the next Show build a new banner.
 		statusB = STATUS.READY;
@@ -95,9 +97,11 @@ public class MyAdMob : MonoBehaviour {
 		else print("Interstitial is not ready yet.");
 	}
 	public void DestroyInterstitial() {
+		if(interstitial == null) return;
 		interstitial.Destroy();
 		// Going back to READY lets Load request a new interstitial.
 		statusI = STATUS.READY;
+		interstitial = null;
 	}
 	
 	// Controll Banner

@@ -46,6 +46,7 @@ public static class Ranking {
 	
 	public static void SignOut(){
 		PlayGamesPlatform.Instance.SignOut();
+		successAuth = false;
 		useSocial = false;
 	}	
 	public static bool useSocial = true;
@@ -88,10 +89,10 @@ public static class Ranking {
 		if(!successAuth)	return;
 		successReport = false;
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			// On iOS this only enables Game Center's completion banner; no progress is sent from
-			// here.
+			// On iOS Game Center's completion banner is enabled too.
 			GameCenterPlatform.ShowDefaultAchievementCompletionBanner(true);
-		}else if (Application.platform == RuntimePlatform.Android) {
+		}
+		if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
 			Social.ReportProgress(id, prg, success => {
 				successReport = success;
 				Debug.Log("Achivement [" + id + "] Report : " + (success ? "Success!" : "Failure!"));

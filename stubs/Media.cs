@@ -2,7 +2,7 @@
 // Renderer, LineRenderer, GUITexture, AudioClip, AudioSource, ParticleSystem, WWW). Textures hold real
 // pixels and read and write PNG; there is no renderer, so ReadPixels reads a blank (black) screen. Sound
 // plays silently for its clip's length; particles live for their lifetime; WWW fetches over HTTP or
-// file:// for real.
+// file:// for real, and a failed fetch is done with its error while its progress stays short of 1.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -198,6 +198,7 @@ namespace UnityEngine
 		public byte[] bytes = new byte[0];
 		public string error;
 		public float progress;
+		public bool isDone;
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)
@@ -206,12 +207,13 @@ namespace UnityEngine
 			{
 				Uri uri = new Uri(url);
 				bytes = uri.IsFile ? File.ReadAllBytes(uri.LocalPath) : http.GetByteArrayAsync(uri).GetAwaiter().GetResult();
+				progress = 1f;
 			}
 			catch (Exception e)
 			{
 				error = e.Message;
 			}
-			progress = 1f;
+			isDone = true;
 		}
 
 		public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }

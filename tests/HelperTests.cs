@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -111,6 +112,8 @@ public class HelperTests
 			MIO.DownloadToTexture("http://127.0.0.1:" + port + "/a.png", out tex);
 			Assert.Equal(3, tex.width);
 			Assert.Equal(2, tex.height);
+			Task<WWW> failed = Task.Run(() => MIO.Download(new Uri(Path.Combine(dir, "none.png")).AbsoluteUri));
+			Assert.True(failed.Wait(5000));
 		}
 		finally
 		{

@@ -134,6 +134,17 @@ public class ServiceTests
 		Ranking.ReportProgress("Medal", 50.0);
 		Assert.Equal(7, LocalService.scores["Board"]);
 		Assert.Equal(50.0, LocalService.achievements["Medal"]);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		try
+		{
+			Ranking.ReportProgress("MedalOnPhone", 30.0);
+			Assert.True(Ranking.successReport);
+			Assert.Equal(30.0, LocalService.achievements["MedalOnPhone"]);
+		}
+		finally
+		{
+			Application.platform = RuntimePlatform.Android;
+		}
 		Ranking.ShowLeaderboardUI("Board");
 		Ranking.ShowAchievementsUI();
 		string log = Play.log.ToString();

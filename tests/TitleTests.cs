@@ -66,6 +66,12 @@ public class TitleTests
 		Font font = new Font();
 		Localize.MakeFontCache(font, 16, FontStyle.Normal);
 		Assert.Contains('W', font.characters);
+		Resources.Register("Localize/PrimaryMulti", new TextAsset("key\tja\ten\tes\tid\tcn\ttw\tkr\tfr\tde\nGreeting\tja\ten\tes\tid\tcn\ttw\tkr\tfr\tHallo\n"));
+		Resources.Register("Localize/Extra", new TextAsset("ja|en|es|id|cn|tw|kr|fr|Auf Wiedersehen\n"));
+		PlayerPrefs.SetString("Language", "German");
+		Localize.LoadLanguageFile(true);
+		Assert.Equal("Hallo", Localize.GetText("Greeting"));
+		Assert.Equal(new[] { "Auf Wiedersehen" }, Localize.LoadAdditionalText("Extra"));
 	}
 
 	[Fact]
