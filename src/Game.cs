@@ -807,7 +807,7 @@ void MakeResourceCache()
 			{
 				for(int i = 0; i < MyTouch.max; i ++)
 				{
-					FingerDown(i, (nowPhase == TouchPhase.Began) ? true : false);
+					FingerDown(i, (MyTouch.status[i].phase == TouchPhase.Began) ? true : false);
 				}
 			}
 			if(sceneCount < 3.0f)
@@ -1371,9 +1371,8 @@ void MakeResourceCache()
 
 		videoTutorial.clip = Resources.Load("Movie/Tutorial") as VideoClip;
 		
-		// A fresh AudioSource is added to "System" every time the tutorial opens, and this code
-		// never removes it.
-		AudioSource sound = GameObject.Find("System").AddComponent<AudioSource>();
+		// The video's AudioSource sits on its player, so it goes when the player is destroyed.
+		AudioSource sound = obj.AddComponent<AudioSource>();
 		sound.volume = 0.5f;
 
 		videoTutorial.SetTargetAudioSource((ushort)0, sound);

@@ -159,6 +159,9 @@ public class House : MonoBehaviour {
 				if(nbrv != null) {
 					Game.Generate(Game.nowFriend, 0f, nbrv.transform.position);
 					Game.Generate(Game.nowRival,  0f, nbfr.transform.position);
+					// Inactive, the pair is no longer found by tag before Destroy takes effect.
+					nbrv.SetActive(false);
+					nbfr.SetActive(false);
 					Destroy(nbrv);
 					Destroy(nbfr);
 				}

@@ -98,6 +98,8 @@ public class MyText : MonoBehaviour {
 	//
 	//----------------
 	public static string GetTimeString(float tim) {
+		// Rounded to tenths first, so 59.96 carries into the minutes instead of showing 60.0.
+		tim = Mathf.Floor(tim*10+0.5f)/10;
 		float sec = tim%60;
 		// E.g. 3725.5 gives 01:02:05.5; hours are not wrapped at 24.
 		int min = (int)(tim/60)%60;
@@ -108,6 +110,7 @@ public class MyText : MonoBehaviour {
 			sec.ToString("00.0");
 	}
 	public static string GetDateString(float tim) {
+		tim = Mathf.Floor(tim*10+0.5f)/10;
 		float sec = tim%60;
 		int min = (int)(tim/60)%60;
 		int hour = (int)(tim/3600)%24;

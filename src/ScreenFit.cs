@@ -50,6 +50,7 @@ public class ScreenFit : MonoBehaviour {
 		screenArea[0] = posA;
 		screenArea[1] = posB;
 		mode = MODE.LAUNCH;
+		sceneInitCount = 3;
 		BgName = nam;
 	}
 	static public void SyncChildren(){

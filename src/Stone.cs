@@ -63,10 +63,10 @@ public class Stone : MonoBehaviour {
 			if(stn == null) continue;
 			if(stn.finger == fin) return;
 		}
-		finger = fin;
-		// finger is kept even when cursor dots exist, but pulling starts only when none exist, so
-		// only one drag runs at a time.
+		// Pulling starts, and the finger is kept, only when no cursor dots exist, so only one drag
+		// runs at a time.
 		if(1 <= GameObject.FindGameObjectsWithTag("Cursor").Length) return;
+		finger = fin;
 		MyTouch.selectedGameObject = null;
 		foreach(GameObject obj in GameObject.FindGameObjectsWithTag("SelectEffect")) Destroy(obj);
 		for(int i = 0; i < MAX_CURSOL_DOTS; i++){

@@ -214,6 +214,12 @@ public class HelperTests
 		Assert.Equal(Camera.main.orthographicSize, fit.transform.Find("CameraGUI").GetComponent<Camera>().orthographicSize);
 		Assert.Equal(Camera.main.orthographicSize * 2f, GameObject.Find("Ground").transform.localScale.z, 3);
 		Assert.False(fit.GetComponent<ScreenFit>().enabled);
+		GameObject fit2 = new GameObject("Fit2", typeof(ScreenFit));
+		ScreenFit.Setup(new Vector3(-5, 0, -5), new Vector3(5, 0, 5), "Ground");
+		Play.Do("wait 0.05");
+		Assert.True(fit2.GetComponent<ScreenFit>().enabled);
+		Play.Do("wait 0.1");
+		Assert.False(fit2.GetComponent<ScreenFit>().enabled);
 
 		GameObject burst = new GameObject("Burst", typeof(ParticleSystem), typeof(AutoDestruct));
 		Play.Do("wait 1");
