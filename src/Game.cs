@@ -769,7 +769,6 @@ void MakeResourceCache()
 
 	void Update_Play()
 	{
-		TouchPhase nowPhase = MyTouch.status[0].phase;
 		string button = canvasPlay.MenuUpdate();
 		switch(button)
 		{
