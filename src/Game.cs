@@ -749,7 +749,7 @@ void MakeResourceCache()
 
 		ScoreReset();
 		DispEnd(nowEnd);
-		for(int i = 0; i < 2; i ++)
+		for(int i = 0; i < Game.MAX_HOUSE; i ++)
 		{
 			objHouse[i] = Instantiate(PfHouse);
 			cmpHouse[i] = objHouse[i].GetComponent< House >();
@@ -1031,12 +1031,12 @@ void MakeResourceCache()
 			nowRival = (Stone.SIDE)(1 - (int)nowFriend);
 		}
 
-		for (int i = 0; i < 2; i ++)
+		for (int i = 0; i < Game.MAX_HOUSE; i ++)
 		{
 		    // This swaps the two houses' prior between 0 and 1, because (p + 2 - 1) % 2 maps 0 to
 		    // 1 and 1 to 0. GetNowHouse returns the one holding 0, so each end is judged at the
 		    // other house.
-		    cmpHouse[i].SetPrior((cmpHouse[i].prior + 2 - 1) % 2);
+		    cmpHouse[i].SetPrior((cmpHouse[i].prior + Game.MAX_HOUSE - 1) % Game.MAX_HOUSE);
 		}
 
 		DispEnd(++ nowEnd);
@@ -1492,7 +1492,7 @@ void MakeResourceCache()
   		{
 			// This sets both the linear and angular drag to 0.5, so stones slide freely after
 			// their high spawn drag.
-			obj.GetComponent<Rigidbody>().drag = obj.GetComponent<Rigidbody>().angularDrag = 0.5f;
+			obj.GetComponent<Rigidbody>().drag = obj.GetComponent<Rigidbody>().angularDrag = Stone.LIGHT_DRAG;
 		}
 	}
 
@@ -1592,11 +1592,11 @@ void MakeResourceCache()
 		{
 			// A very high drag keeps new stones nearly still after their small random push.
 			// StoneReopen later lowers the drag to 0.5 when play begins.
-			rig.angularDrag = rig.drag = 100.0f;
+			rig.angularDrag = rig.drag = Stone.HEAVY_DRAG;
 		}
 		else
 		{
-			rig.angularDrag = rig.drag = 100.0f;
+			rig.angularDrag = rig.drag = Stone.HEAVY_DRAG;
 		}
 		// A small random push in the XZ plane of at most 1 per axis, so stones that overlap on
 		// spawn separate.
@@ -1687,7 +1687,7 @@ void MakeResourceCache()
 	/// </summary>
 	public static int GetNowHouse()
 	{
-		for(int i = 0; i < 2; i ++)
+		for(int i = 0; i < Game.MAX_HOUSE; i ++)
 		{
 			if(cmpHouse[i].prior == 0)
 			{
@@ -1806,7 +1806,7 @@ void MakeResourceCache()
 		switch(nam)
 		{
 		case "TurnP1":
-			upPos = Game.SWEEP_START_TIME;
+			upPos = 0.3f;
 			delayDup = 1.5f;
 			break;
 		case "TurnP2":
@@ -1943,8 +1943,8 @@ void MakeResourceCache()
 
 	public static Game.MODE	mode = Game.MODE.SINGLE;
 
-	public static GameObject[]	objHouse = new GameObject[2];
-	public static House[]		cmpHouse = new House[2];
+	public static GameObject[]	objHouse = new GameObject[MAX_HOUSE];
+	public static House[]		cmpHouse = new House[MAX_HOUSE];
 
 	public static Text[]		textMessage = new Text[2];
 	public static MyGuiEffect[]	effectSign = new MyGuiEffect[2];

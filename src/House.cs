@@ -192,7 +192,7 @@ public class House : MonoBehaviour {
 		}
 		// New supply comes only while the count taken at the start of this method is below 200.
 		// The end is chosen 50/50.
-		if(max < 200) Game.GenerateSupply(Stone.SIDE.P2, UnityEngine.Random.Range(0, 100) < 50 ? "U" : "D" );
+		if(max < Game.MAX_STONE) Game.GenerateSupply(Stone.SIDE.P2, UnityEngine.Random.Range(0, 100) < 50 ? "U" : "D" );
 		Game.StoneReopen();
 		Game.subScene = Game.SCENE.SELECT;
 	}

@@ -143,11 +143,11 @@ public class Localize : MonoBehaviour
 		textTable.Clear();
 		// The base table has only two language columns: 1 for Japanese and 2 for every other
 		// language.
-		int idx = 2;
+		int idx = LANGUAGE_ENGLISH;
 		switch (lang) {
-		case SystemLanguage.Japanese:	idx = 1;	break;
+		case SystemLanguage.Japanese:	idx = LANGUAGE_JAPANESE;	break;
 		case SystemLanguage.English:
-		default:					idx = 2;	break;
+		default:					idx = LANGUAGE_ENGLISH;	break;
 		}
 		for(int i = 0 ; i < textAssets.Length ; i++) {
 			if (textAssets[i] == null) continue;
@@ -196,18 +196,18 @@ public class Localize : MonoBehaviour
 		};
 		textTableMulti = new Hashtable();
 		textTableMulti.Clear();
-		int idx = 2;
+		int idx = LANGUAGE_ENGLISH;
 		switch (footerMulti) {
-		case ""   :	idx = 1;	break;
-		case "(Eng)":	idx = 2;	break;
-		case "(ES)" :	idx = 3;	break;
-		case "(FR)" :	idx = 8;	break;
-		case "(ID)" :	idx = 4;	break;
-		case "(CN)" :	idx = 5;	break;
-		case "(TW)" :	idx = 6;	break;
-		case "(KR)" :	idx = 7;	break;
-		case "(DE)" :	idx = 9;	break;
-		default    :	idx = 2;	break;
+		case ""   :	idx = LANGUAGE_JAPANESE;	break;
+		case "(Eng)":	idx = LANGUAGE_ENGLISH;	break;
+		case "(ES)" :	idx = LANGUAGE_SPANISH;	break;
+		case "(FR)" :	idx = LANGUAGE_FRENCH;	break;
+		case "(ID)" :	idx = LANGUAGE_INDONESIAN;	break;
+		case "(CN)" :	idx = LANGUAGE_CHINESE_CN;	break;
+		case "(TW)" :	idx = LANGUAGE_CHINESE_TW;	break;
+		case "(KR)" :	idx = LANGUAGE_KOREAN;	break;
+		case "(DE)" :	idx = LANGUAGE_GERMAN;	break;
+		default    :	idx = LANGUAGE_ENGLISH;	break;
 		}
 		for(int i = 0 ; i < textAssets.Length ; i++) {
 			if (textAssets[i] == null) continue;
@@ -223,7 +223,7 @@ public class Localize : MonoBehaviour
 				String val = parts[idx];
 				// An empty cell falls back to column 2, the same column used for "(Eng)".
 				if (val == String.Empty) {
-					val = parts[2];
+					val = parts[LANGUAGE_ENGLISH];
 				}
 				val = val.Replace("\\n" , "\n");
 				textTableMulti.Add(key, val);
@@ -281,19 +281,19 @@ public class Localize : MonoBehaviour
 		TextAsset textAssets = Resources.Load("Localize/" + fileName) as TextAsset;
 		string[] result = new string[0];
 
-		int idx = 2;
+		int idx = LANGUAGE_ENGLISH;
 		// Columns here are '|'-separated and counted from 1, so idx - 1 selects the field.
 		switch (footerMulti) {
-		case ""   :	idx = 1;	break;
-		case "(Eng)":	idx = 2;	break;
-		case "(ES)" :	idx = 3;	break;
-		case "(FR)" :	idx = 8;	break;
-		case "(ID)" :	idx = 4;	break;
-		case "(CN)" :	idx = 5;	break;
-		case "(TW)" :	idx = 6;	break;
-		case "(KR)" :	idx = 7;	break;
-		case "(DE)" :	idx = 9;	break;
-		default    :	idx = 2;	break;
+		case ""   :	idx = LANGUAGE_JAPANESE;	break;
+		case "(Eng)":	idx = LANGUAGE_ENGLISH;	break;
+		case "(ES)" :	idx = LANGUAGE_SPANISH;	break;
+		case "(FR)" :	idx = LANGUAGE_FRENCH;	break;
+		case "(ID)" :	idx = LANGUAGE_INDONESIAN;	break;
+		case "(CN)" :	idx = LANGUAGE_CHINESE_CN;	break;
+		case "(TW)" :	idx = LANGUAGE_CHINESE_TW;	break;
+		case "(KR)" :	idx = LANGUAGE_KOREAN;	break;
+		case "(DE)" :	idx = LANGUAGE_GERMAN;	break;
+		default    :	idx = LANGUAGE_ENGLISH;	break;
 		}
 		// A missing file returns null, while a file with no usable lines returns an empty array.
 		if (textAssets == null) return null;

@@ -9,7 +9,7 @@ public class Music : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// The sources must exist before Game.SetMusic fills them.
-		for(int i = 0; i < 4; i++) {
+		for(int i = 0; i < (int)Game.BGM.MAX; i++) {
 			AudioSource obj = gameObject.AddComponent<AudioSource>();
 			obj.playOnAwake = false;
 		}

@@ -144,8 +144,8 @@ public class Stone : MonoBehaviour {
 			Game.subScene = Game.SCENE.MOVING;
 			Game.sceneCount = 0f;
 			cmpRig.velocity = new Vector3(
-				(gameObject.transform.position.x - startPos.x)*7f, 0f,
-				(gameObject.transform.position.z - startPos.z)*7f);
+				(gameObject.transform.position.x - startPos.x)*MAX_POWER, 0f,
+				(gameObject.transform.position.z - startPos.z)*MAX_POWER);
 		}
 	}
 	void OnCollisionEnter(Collision collision){
