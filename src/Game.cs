@@ -150,7 +150,7 @@ public enum MODE
 
 	        // The sweepers are parked far off the field at (100,100,100) until a finger moves
 	        // them.
-	        curObj[i].transform.position = befPos[i] = new Vector3(100, 100, 100);;
+	        curObj[i].transform.position = befPos[i] = new Vector3(100, 100, 100);
 
 			parDust[i] = curObj[i].transform.Find("IceDust").GetComponent<ParticleSystem>();
 		}
@@ -1374,8 +1374,8 @@ void MakeResourceCache()
 		AudioSource sound = obj.AddComponent<AudioSource>();
 		sound.volume = 0.5f;
 
-		videoTutorial.SetTargetAudioSource((ushort)0, sound);
-		videoTutorial.EnableAudioTrack((ushort)0, true);
+		videoTutorial.SetTargetAudioSource(0, sound);
+		videoTutorial.EnableAudioTrack(0, true);
 
 		videoTutorial.Play();
 	}

@@ -168,7 +168,7 @@ public class House : MonoBehaviour {
 			}
 		}
 		// Select stones
-		GameObject[] nb2 = GetStoneFromFar((int)Game.mode == (int)Game.MODE.SINGLE ? House.SELECT_STONES_SINGLE : House.SELECT_STONES_VERSUS, true);
+		GameObject[] nb2 = GetStoneFromFar(Game.mode == Game.MODE.SINGLE ? House.SELECT_STONES_SINGLE : House.SELECT_STONES_VERSUS, true);
 		// Only every other stone in the far-first list becomes selectable, so 11 picked gives
 		// indexes 0, 2, ... 10, which is six stones.
 		for(int i=0; i<nb2.Length; i+=2) {

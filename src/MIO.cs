@@ -95,8 +95,7 @@ public class MIO : MonoBehaviour
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             string base64 = PlayerPrefs.GetString(prefKey);
             var memoryStream = new MemoryStream(System.Convert.FromBase64String(base64));
-            T t = (T)binaryFormatter.Deserialize(memoryStream);
-            return t;
+            return (T)binaryFormatter.Deserialize(memoryStream);
         }
     }
 
@@ -536,12 +535,10 @@ public class MIO : MonoBehaviour
 
     public static string[] OpenReadToken(string FileName, int Ofst, bool FlgWcm, bool FlgWbl)
     {
-        string[] stArry = null;
         char[] delimiter = { '\r', '\n' };
         string read = FileLoadText(FileName);
 
-        stArry = read.Split(delimiter);
-        return stArry;
+        return read.Split(delimiter);
     }
 
 }

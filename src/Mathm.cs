@@ -64,10 +64,9 @@ public class Mathm : MonoBehaviour {
 		//シャッフル
 		for(int i = 0; i < cardList.Length; i++) {
 			// Each place takes a random card from those not yet placed, so every order is as likely.
-			int firstIndex = i;
 			int secondIndex = Random.Range(i, cardList.Length);
-			int temp = cardList[firstIndex];
-			cardList[firstIndex] = cardList[secondIndex];
+			int temp = cardList[i];
+			cardList[i] = cardList[secondIndex];
 			cardList[secondIndex] = temp;
 		}
 		

@@ -610,7 +610,7 @@ public class MyCanvas : MonoBehaviour
             if(bcnt == 0) {
                 if(0 < PLHeight[p]) {
                     LayoutElement   layEle = objPLine.GetComponent<LayoutElement>();
-                    layEle.preferredHeight = (float)PLHeight[p];
+                    layEle.preferredHeight = PLHeight[p];
                 }
 
                 for(int c = 1; c < PLNumber[p]; ++c) {

@@ -128,7 +128,7 @@ public class StageConstructer : MonoBehaviour {
 			for (int y = 0; y < sy; y++) {
 				for (int x = 0; x < sx; x++) {
 					if (stage[x, y] < 0) continue;
-					obj = (GameObject)Instantiate (chipPrefab[stage[x, y]], new Vector3 (0.0f, 0.0f), Quaternion.identity);
+					obj = Instantiate (chipPrefab[stage[x, y]], new Vector3 (0.0f, 0.0f), Quaternion.identity);
 					obj.name = chipName[stage[x, y]];
 					// Integer division centers the columns: with sx = 5 and a grid of 1, x runs
 					// from origin.x - 1.5 to origin.x + 2.5.
@@ -146,7 +146,7 @@ public class StageConstructer : MonoBehaviour {
 			for (int x = 0; x < sx; x++) {
 				for (int y = 0; y < sy; y++) {
 					if (stage[x, y] < 0) continue;
-					obj = (GameObject)Instantiate (chipPrefab[stage[x, y]], new Vector3 (0.0f, 0.0f), Quaternion.identity);
+					obj = Instantiate (chipPrefab[stage[x, y]], new Vector3 (0.0f, 0.0f), Quaternion.identity);
 					obj.name = chipName[stage[x, y]];
 					obj.transform.position = new Vector3 (origin.x + (-sx / 2 + x) * gridSizeX + gridSizeX / 2, origin.y, origin.z + (-sy / 2 + y) * gridSizeY + gridSizeY / 2);
 				}

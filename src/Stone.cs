@@ -109,7 +109,7 @@ public class Stone : MonoBehaviour {
 		// The pull is capped at 5 units from the stone.
 		Vector3 p2 = Vector3.MoveTowards(transform.position, p, LIMIT_SLING_LENGTH);
 		for(int i = 0; i < MAX_CURSOL_DOTS; i++) {
-			objCursor[i].transform.position = Vector3.Lerp(p2, transform.position, (float)i/MAX_CURSOL_DOTS) + new Vector3(0f, 1f+(i*1.0f), 0f);
+			objCursor[i].transform.position = Vector3.Lerp(p2, transform.position, (float)i/MAX_CURSOL_DOTS) + new Vector3(0f, 1f+i, 0f);
 			objCursor[i].transform.localEulerAngles = new Vector3(0f, Mathm.GetAngle(new Vector2(p2.x, p2.z), new Vector2(transform.position.x, transform.position.z)), 0f);
 		}
 		// Check collider
@@ -160,7 +160,7 @@ public class Stone : MonoBehaviour {
 				Vector2 bb = new Vector2(collision.gameObject.transform.position.x, collision.gameObject.transform.position.z);
 				GameObject obj = Instantiate(Game.PfCollide, collision.contacts[0].point, Quaternion.Euler(0f, Mathm.GetAngle(aa, bb), 0f));
 				// The particle count is the whole impact speed plus 1, capped at 30.
-				int power2 = Mathf.Min(30, (int)(power*1.0f)+1);
+				int power2 = Mathf.Min(30, (int)power+1);
 				obj.transform.GetChild(0).GetComponent<ParticleSystem>().Emit(power2);
 				obj.transform.GetChild(1).GetComponent<ParticleSystem>().Emit(power2);
 				break;
