@@ -406,7 +406,7 @@ void MakeResourceCache()
 			{
 				return;
 			}
-			if(mode == MODE.VERSUS && !scrSignboard[0].IsBattiEnd)
+			if(mode == MODE.VERSUS && !scrSignboard[0].IsEnd)
 			{
 				return;
 			}
@@ -417,7 +417,7 @@ void MakeResourceCache()
 		
 			break;
 		case Game.SCENE.START:
-			if(scrSignboard[0].IsBattiEnd)
+			if(scrSignboard[0].IsEnd)
 			{
 				FinishOpening();
 			}
@@ -1133,18 +1133,18 @@ void MakeResourceCache()
 
 
 		GameObject obj_leaderboard = canvasResult.GetChildFromAll("Button_Leaderboard");
-		GameObject obj_adby = canvasResult.GetChildFromAll("Button_Ads");
+		GameObject obj_ads = canvasResult.GetChildFromAll("Button_Ads");
 
 
 		// The ad button is shown only if an ad is ready when the result screen opens. The press is
 		// checked again in Update_Result.
 		if(UnityEngine.Advertisements.Advertisement.IsReady())
 		{
-			obj_adby.SetActive(true);
+			obj_ads.SetActive(true);
 		}
 		else
 		{
-			obj_adby.SetActive(false);
+			obj_ads.SetActive(false);
 		}
 
 

@@ -91,7 +91,7 @@ public class MyCanvas : MonoBehaviour
     Vector3 posFr, posTo;
     Vector3 sclFr, sclTo;
     Vector3 angFr, angTo;
-    float   termTtans;
+    float   termTrans;
 
     GameObject      objPanel;
     RectTransform   cmpTraPnl;
@@ -148,15 +148,15 @@ public class MyCanvas : MonoBehaviour
             string  imgName = localizeImage[i].texture.name;
             localizeImageLabel[i] = imgName;
 
-            string  ncyName = imgName + Localize.footerMulti;
+            string  defName = imgName + Localize.footerMulti;
             // This only differs when footerMulti is not empty. If the language variant is missing,
             // it falls back to the "(Eng)" variant. localizeFolder must be at least as long as
             // localizeImage.
-            if(ncyName != imgName) {
-                localizeImage[i].texture = Resources.Load(localizeFolder[i] + "/" + ncyName) as Texture;
+            if(defName != imgName) {
+                localizeImage[i].texture = Resources.Load(localizeFolder[i] + "/" + defName) as Texture;
                 if(localizeImage[i].texture == null) {
-                    ncyName = imgName + "(Eng)";
-                    localizeImage[i].texture = Resources.Load(localizeFolder[i] + "/" + ncyName) as Texture;
+                    defName = imgName + "(Eng)";
+                    localizeImage[i].texture = Resources.Load(localizeFolder[i] + "/" + defName) as Texture;
                 }
             }
         }
@@ -437,7 +437,7 @@ public class MyCanvas : MonoBehaviour
     }
 
     /// <summary>
-    /// Move, Rotate and Zoom share count and termTtans with each other and with the fades. Starting
+    /// Move, Rotate and Zoom share count and termTrans with each other and with the fades. Starting
     /// a new transform restarts the timer for every transform flag that is still set.
     /// </summary>
     void Update_Transform()
@@ -447,10 +447,10 @@ public class MyCanvas : MonoBehaviour
         float   scl;
         // Flags are cleared on the last frame, after scl 1 has landed each channel exactly on its
         // target.
-        if(termTtans <= count) {
+        if(termTrans <= count) {
             scl = 1f;
         } else {
-            scl = count / termTtans;
+            scl = count / termTrans;
         }
 
         if((transMode & TRANS.MOVE) == TRANS.MOVE) {
@@ -1016,7 +1016,7 @@ public class MyCanvas : MonoBehaviour
         transMode |= TRANS.MOVE;
 
         count = 0f;
-        termTtans = trm;
+        termTrans = trm;
 
         posFr = objPanel.transform.localPosition;
         posTo = pos;
@@ -1027,7 +1027,7 @@ public class MyCanvas : MonoBehaviour
         transMode |= TRANS.ROTATE;
 
         count = 0f;
-        termTtans = trm;
+        termTrans = trm;
 
         angFr = objPanel.transform.localEulerAngles;
         angTo = ang;
@@ -1038,7 +1038,7 @@ public class MyCanvas : MonoBehaviour
         transMode |= TRANS.ZOOM;
 
         count = 0f;
-        termTtans = trm;
+        termTrans = trm;
 
         sclFr = objPanel.transform.localScale;
         sclTo = scl;

@@ -29,7 +29,7 @@ public class Signboard : MonoBehaviour {
 	float count = -1f;
 
 	public bool IsPeriod { get; private set; }
-	public bool IsBattiEnd { get; private set; }
+	public bool IsEnd { get; private set; }
 
 	void Awake() {
 		cmpRen = GetComponent<Renderer>();
@@ -42,7 +42,7 @@ public class Signboard : MonoBehaviour {
 	public void Init() {
 		steps.Clear();
 		count = -1f;
-		IsPeriod = IsBattiEnd = false;
+		IsPeriod = IsEnd = false;
 		cmpRen.enabled = false;
 	}
 	public void Init(Vector3 p) {
@@ -116,7 +116,7 @@ public class Signboard : MonoBehaviour {
 	/// </summary>
 	public void AddPeriod(float t) { Add(STEP.PERIOD, t, 0f); }
 	/// <summary>
-	/// At t the board hides and the timeline ends; IsBattiEnd holds from then on.
+	/// At t the board hides and the timeline ends; IsEnd holds from then on.
 	/// </summary>
 	public void AddEnd(float t) { Add(STEP.END, t, 0f); }
 
@@ -167,7 +167,7 @@ public class Signboard : MonoBehaviour {
 			case STEP.PERIOD : IsPeriod = true; break;
 			case STEP.END :
 				s.done = true;
-				IsBattiEnd = true;
+				IsEnd = true;
 				Disable();
 				return false;
 			case STEP.LOOP :

@@ -75,19 +75,19 @@ public class StageConstructer : MonoBehaviour {
 			line[i] = line[i].Replace("\r", String.Empty);
 		}
 		for (int i = 0; i < line.Length; i++) {
-			sy = Math.Max (line[i].Length, sy);
+			sx = Math.Max (line[i].Length, sx);
 		}
-		count = line.Length;
-		stage = new int[sy, count];
+		sy = line.Length;
+		stage = new int[sx, sy];
 		for (int y = 0; y < line.Length; y++) {
-			for (int x = 0; x < sy; x++) {
+			for (int x = 0; x < sx; x++) {
 				stage[x, y] = -1;
 			}
 			for (int x = 0; x < line[y].Length; x++) {
 				// Example: the line "0 1" gives cells 0, -1 and 1.
 				stage[x, y] = chipTable.IndexOf(line[y].Substring(x, 1)) - 1;
 				if (0 <= stage[x, y]) {
-					sx++;
+					count++;
 				}
 			}
 		}

@@ -218,9 +218,9 @@ public class RuleTests
 		Assert.False(board.IsPeriod);
 		Play.Do("wait 0.9");
 		Assert.True(board.IsPeriod);
-		Assert.False(board.IsBattiEnd);
+		Assert.False(board.IsEnd);
 		Play.Do("wait 1");
-		Assert.True(board.IsBattiEnd);
+		Assert.True(board.IsEnd);
 		Assert.False(r.enabled);
 		board.Init();
 		Assert.False(board.IsPeriod);
