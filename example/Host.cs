@@ -90,6 +90,12 @@ public static class Host
 		return "(" + Math.Round(s.x) + " " + Math.Round(s.y) + ")";
 	}
 
+	// A stone that shows the mark of this end.
+	public static bool Marked(GameObject stone)
+	{
+		return stone.transform.Find("CanSelect(Clone)") != null;
+	}
+
 	public static string Look()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -122,7 +128,7 @@ public static class Host
 		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Stone"))
 		{
 			Stone s = go.GetComponent<Stone>();
-			sb.AppendLine("stone " + s.side + " at " + Point(go.transform.position) + (go.transform.Find("CanSelect(Clone)") != null ? " marked" : string.Empty));
+			sb.AppendLine("stone " + s.side + " at " + Point(go.transform.position) + (Marked(go) ? " marked" : string.Empty));
 		}
 		for (int i = 0; Music.music != null && i < Music.music.Length; i++)
 		{

@@ -44,14 +44,9 @@ public static class Play
 		Assert.True(done(), "timed out");
 	}
 
-	// A stone that shows the mark of this end.
 	public static GameObject Marked()
 	{
-		foreach (GameObject go in GameObject.FindGameObjectsWithTag("Stone"))
-		{
-			if (go.transform.Find("CanSelect(Clone)") != null) return go;
-		}
-		return null;
+		return Array.Find(GameObject.FindGameObjectsWithTag("Stone"), Host.Marked);
 	}
 
 	// Touches a stone, pulls it by (dx, dy) pixels and lets go.
